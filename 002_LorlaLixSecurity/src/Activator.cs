@@ -125,7 +125,7 @@ namespace LorlaLix.Security
         {
             var encoder = new UTF8Encoding();
             var md5 = new MD5CryptoServiceProvider();
-            var deskey = md5.ComputeHash(encoder.GetBytes(s));
+            var deskey = md5.ComputeHash(encoder.GetBytes(DESHelper.Key));
             var des = new TripleDESCryptoServiceProvider();
             des.Key = deskey;
             des.IV = new byte[] {64, 32, 234, 99, 18, 19, 244, 67};
@@ -140,7 +140,7 @@ namespace LorlaLix.Security
             {
                 var encoder = new UTF8Encoding();
                 var md5 = new MD5CryptoServiceProvider();
-                var deskey = md5.ComputeHash(encoder.GetBytes(s));
+                var deskey = md5.ComputeHash(encoder.GetBytes(DESHelper.Key));
                 var des = new TripleDESCryptoServiceProvider();
                 des.Key = deskey;
                 des.IV = new byte[] {64, 32, 234, 99, 18, 19, 244, 67};
