@@ -15,10 +15,10 @@ namespace LorlaLix.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GenerateActivateCode(string macAddress)
         {
-            var w = GetRandomString("abcdefghijklmnopqrstuvwxyz0123456789", 3);
-            var a = w + macAddress;
-            var m = GetEncodString(a);
-            var t = w + m;
+            var salt = GetRandomString("abcdefghijklmnopqrstuvwxyz0123456789", 3);
+            var plainText = salt + macAddress;
+            var encoded = GetEncodString(plainText);
+            var t = salt + encoded;
             return t;
         }
 
@@ -27,10 +27,10 @@ namespace LorlaLix.Security
         {
             var s = endDate.ToString("yyyy-MM-dd");
             endDate = DateTime.Parse(s);
-            var w = GetRandomString("abcdefghijklmnopqrstuvwxyz0123456789", 3);
-            var a = w + macAddress + ";" + endDate.ToBinary();
-            var m = GetEncodString(a);
-            var t = w + m;
+            var salt = GetRandomString("abcdefghijklmnopqrstuvwxyz0123456789", 3);
+            var plainText = salt + macAddress + ";" + endDate.ToBinary();
+            var encoded = GetEncodString(plainText);
+            var t = salt + encoded;
             return t;
         }
 
