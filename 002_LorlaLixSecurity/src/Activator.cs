@@ -37,23 +37,23 @@ namespace LorlaLix.Security
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsEqual(string activateCode, string macAddress)
         {
-            var m = activateCode.Remove(0, 3);
-            var m1 = GetDecodString(m);
-            if (m1 == null)
+            var encoded = activateCode.Remove(0, 3);
+            var decoded = GetDecodString(encoded);
+            if (decoded == null)
             {
                 return false;
             }
 
-            var m2 = m1.Remove(0, 3);
+            var codeMacAddress = decoded.Remove(0, 3);
             var e = false;
-            string[] 剩余日期 = m2.Split(';');
-            if (剩余日期.Length > 1)
+            string[] arrStr = codeMacAddress.Split(';');
+            if (arrStr.Length > 1)
             {
-                var 到期日期 = DateTime.FromBinary(Convert.ToInt64(剩余日期[1]));
-                macAddress = macAddress + ";" + 到期日期.ToBinary();
+                var expirationDate = DateTime.FromBinary(Convert.ToInt64(arrStr[1]));
+                macAddress = macAddress + ";" + expirationDate.ToBinary();
             }
 
-            if (m2.Trim() == macAddress.Trim())
+            if (codeMacAddress.Trim() == macAddress.Trim())
             {
                 e = true;
             }
